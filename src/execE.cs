@@ -50,13 +50,12 @@ public class execE : MonoBehaviour
 
     /// <summary>
     /// Fills all five slots around one random peak: with rndm = 2 the array becomes 3 4 5 4 3.
-    /// Next(0, 4) never picks the last slot, so index 4 is never the 5.
     /// </summary>
     void RandomMize()
     {
         //currently private
         System.Random rndRndm = new System.Random();
-        int rndm = rndRndm.Next(0, 4);
+        int rndm = rndRndm.Next(0, 5);
 
         Debug.Log("Random:" + rndm);
 

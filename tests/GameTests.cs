@@ -97,4 +97,19 @@ public class GameTests
         Assert.Equal(new[] { line, "end" }, room.desc.Take(room.descCounter));
         Assert.Equal(6 - level, room.amSanity);
     }
+
+    [Fact]
+    public void SleepPutsThePeakInEverySlotWithLevelsFallingByOneAroundIt()
+    {
+        HashSet<int> peaks = new HashSet<int>();
+        for (int run = 0; run < 200 && peaks.Count < 5; run++)
+        {
+            Play("Sleep\n");
+            int[] levels = readE.returnCharacter(Save).threatLvl;
+            int peak = Array.IndexOf(levels, 5);
+            Assert.Equal(Enumerable.Range(0, 5).Select(i => 5 - Math.Abs(i - peak)), levels);
+            peaks.Add(peak);
+        }
+        Assert.Equal(5, peaks.Count);
+    }
 }
