@@ -27,8 +27,17 @@ public class execE : MonoBehaviour
         RandomMize();
         character = readE.initialize();
 
-        Debug.Log(character.currRoom);
         this.cV = GameObject.Find("Canvas").GetComponent<Canvas>();
+        openRoom();
+
+    }
+
+    /// <summary>
+    /// Reads the character's room file at its threat level and shows its Room1.
+    /// </summary>
+    void openRoom()
+    {
+        Debug.Log(character.currRoom);
 
         StreamReader sR = new StreamReader(character.currRoom);
 
@@ -41,7 +50,7 @@ public class execE : MonoBehaviour
 
         currentDictionary = readE.readText(sR, truePos);
         // Every room file is expected to hold a scene keyed "Room1"; it is the entry point shown
-        // at start.
+        // at start and after Load.
         currentObj = currentDictionary["Room1"];
         Debug.Log(currentDictionary["Room1"]);
         accessDesc("Room1");
@@ -176,6 +185,9 @@ public class execE : MonoBehaviour
                 {
                     character = readE.returnCharacter(save);
                     threatLevel = character.threatLvl;
+                    pastText = string.Empty;
+                    allText = string.Empty;
+                    openRoom();
                 }
                 else if (ourText.Equals("Sleep"))
                 {
@@ -234,7 +246,7 @@ public class execE : MonoBehaviour
                             string storePath = System.IO.Path.Combine("Assets/createEntryCode/", currentDictionary[ourText].currRoom);
                             Debug.Log("Path:" + storePath);
                             StreamReader newFile = new StreamReader(storePath);
-                            // Stored path is what Sleep saves and what Start reopens after Load.
+                            // Stored path is what Sleep saves and what Load reopens.
                             character.currRoom = storePath;
 
                             int pos = Array.IndexOf(currentFiles, storePath); //need relative pos for proper referencing

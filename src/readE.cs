@@ -269,8 +269,6 @@ public class readE : MonoBehaviour
         int choicesLeft = Convert.ToInt32(separate[j + 1]);
         int pRC = Convert.ToInt32(separate[j + 2]);
         PlayerCharacter returner = new PlayerCharacter(Convert.ToInt32(separate[0]), pReL, tLvl, separate[j], choicesLeft, pRC);
-        // Overrides the saved room count with the array length, always 4.
-        returner.prevRoomC = returner.prevRooms.Length - 1;
         sR.Close();
         return returner;
     }
@@ -279,7 +277,7 @@ public class readE : MonoBehaviour
     {
         PlayerCharacter returner = new PlayerCharacter();
         // Records the starting room as the first entry of the history.
-        returner.prevRooms[returner.prevRoomC] = "Asset/createEntryCode/Lobby.txt";
+        returner.prevRooms[returner.prevRoomC] = "Assets/createEntryCode/Lobby.txt";
         returner.prevRoomC += 1;
         return returner;
     }

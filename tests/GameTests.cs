@@ -112,4 +112,30 @@ public class GameTests
         }
         Assert.Equal(5, peaks.Count);
     }
+
+    [Fact]
+    public void SleepSavesTheRoomThePlayerIsIn()
+    {
+        Play("Open Break Door\nSleep\n");
+        PlayerCharacter saved = readE.returnCharacter(Save);
+        Assert.Equal("Assets/createEntryCode/BreakRoom.txt", saved.currRoom);
+        Assert.Equal(8, saved.choicesLeft);
+        Assert.Equal(1, saved.prevRoomC);
+        Assert.Equal("Assets/createEntryCode/Lobby.txt", saved.prevRooms[0]);
+    }
+
+    [Fact]
+    public void LoadReturnsToTheSavedRoomWithItsSanityAndRoomCount()
+    {
+        Play("Open Break Door\nSleep\n");
+        PlayerCharacter saved = readE.returnCharacter(Save);
+        List<string> screens = Play("Look Around\nLoad\nSleep\n");
+        Assert.Contains("A narrow break room", screens[2]);
+        Assert.DoesNotContain("The lobby is quiet", screens[2]);
+        Assert.DoesNotContain("Old magazines", screens[2]);
+        // Sleeping in the Break Room's Room1 ("* 5") gives 1 + 5 less the room's loaded level.
+        PlayerCharacter resaved = readE.returnCharacter(Save);
+        Assert.Equal(saved.Sanity + 1 + 5 - saved.threatLvl[1], resaved.Sanity);
+        Assert.Equal(1, resaved.prevRoomC);
+    }
 }
