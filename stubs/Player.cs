@@ -26,6 +26,9 @@ public static class Player
         int key;
         while (!Application.quitting && (key = input.Read()) != -1)
         {
+            // A terminal sends the Return key as '\r'; Unity reports it as '\n'.
+            if (key == '\r')
+                key = '\n';
             Frame(game, ((char)key).ToString());
             if (key == '\n')
             {
