@@ -49,6 +49,7 @@ public class execE : MonoBehaviour
         Debug.Log("truePos:" + truePos);
 
         currentDictionary = readE.readText(sR, truePos);
+        sR.Close();
         // Every room file is expected to hold a scene keyed "Room1"; it is the entry point shown
         // at start and after Load.
         currentObj = currentDictionary["Room1"];
@@ -253,6 +254,7 @@ public class execE : MonoBehaviour
                             int truePos = threatLevel[pos];
 
                             currentDictionary = readE.readText(newFile, truePos);
+                            newFile.Close();
                             // The "*" line's third token names the scene to enter in the new file.
                             currentObj = currentDictionary[saveLink];
                             accessDesc(saveLink);
