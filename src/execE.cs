@@ -45,10 +45,10 @@ public class execE : MonoBehaviour
         Debug.Log("pos:" + pos);
         // Index into threatLevel by the room file's position in currentFiles; a currRoom not in
         // that array gives -1 and the lookup throws.
-        int truePos = threatLevel[pos];
-        Debug.Log("truePos:" + truePos);
+        int level = threatLevel[pos];
+        Debug.Log("level:" + level);
 
-        currentDictionary = readE.readText(sR, truePos);
+        currentDictionary = readE.readText(sR, level);
         sR.Close();
         // Every room file is expected to hold a scene keyed "Room1"; it is the entry point shown
         // at start and after Load.
@@ -251,9 +251,9 @@ public class execE : MonoBehaviour
                             character.currRoom = storePath;
 
                             int pos = Array.IndexOf(currentFiles, storePath); //need relative pos for proper referencing
-                            int truePos = threatLevel[pos];
+                            int level = threatLevel[pos];
 
-                            currentDictionary = readE.readText(newFile, truePos);
+                            currentDictionary = readE.readText(newFile, level);
                             newFile.Close();
                             // The "*" line's third token names the scene to enter in the new file.
                             currentObj = currentDictionary[saveLink];
