@@ -24,7 +24,7 @@ public class execE : MonoBehaviour
     void Start()
     {
 
-        RandomMize();
+        Randomize();
         character = readE.initialize();
 
         this.cV = GameObject.Find("Canvas").GetComponent<Canvas>();
@@ -61,11 +61,11 @@ public class execE : MonoBehaviour
     /// <summary>
     /// Fills all five slots around one random peak: with rndm = 2 the array becomes 3 4 5 4 3.
     /// </summary>
-    void RandomMize()
+    void Randomize()
     {
         //currently private
-        System.Random rndRndm = new System.Random();
-        int rndm = rndRndm.Next(0, 5);
+        System.Random random = new System.Random();
+        int rndm = random.Next(0, 5);
 
         Debug.Log("Random:" + rndm);
 
@@ -106,7 +106,7 @@ public class execE : MonoBehaviour
         // Sleeping gives one sanity plus whatever the current scene still grants.
         character.Sanity += 1 + currentObj.amSanity;
         character.choicesLeft = 8;
-        // Shares the array rather than copying, so later RandomMize calls also change the
+        // Shares the array rather than copying, so later Randomize calls also change the
         // character's saved levels.
         character.threatLvl = threatLevel;
 
@@ -194,7 +194,7 @@ public class execE : MonoBehaviour
                 {
                     // Threat levels are reshuffled before saving, so the save holds the new
                     // layout.
-                    RandomMize();
+                    Randomize();
                     Sleep();
                 }
                 else

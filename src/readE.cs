@@ -241,8 +241,8 @@ public class readE : MonoBehaviour
     public static PlayerCharacter returnCharacter(string read)
     {
         StreamReader sR = new StreamReader(read);
-        string toBeS = sR.ReadLine();
-        string[] separate = toBeS.Split(' ');
+        string line = sR.ReadLine();
+        string[] separate = line.Split(' ');
         string[] pReL = new string[5];
         int[] tLvl = new int[5];
         // Index 0 is sanity and index 1 is "[", so room names start at 2.
