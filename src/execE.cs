@@ -202,7 +202,7 @@ public class execE : MonoBehaviour
 
                     // Linear search for the typed text among the current scene's choices; the text
                     // must match a choice key exactly.
-                    while ((ourText != currentObj.isChoice[s])
+                    while ((ourText != currentObj.choices[s])
                                && (s < (currentObj.choiceCounter)))
                     {
                         s += 1;
@@ -212,16 +212,16 @@ public class execE : MonoBehaviour
                     Debug.Log("currentObj.choiceCounter: " + currentObj.choiceCounter);
 
                     if ((s <= currentObj.choiceCounter)
-                        && (ourText == currentObj.isChoice[s]))
+                        && (ourText == currentObj.choices[s]))
                     {
                         // A scene's sanity bonus is applied once; zeroing it means revisiting
                         // gives nothing.
-                        character.Sanity += currentDictionary[currentObj.isChoice[s]].amSanity;
+                        character.Sanity += currentDictionary[currentObj.choices[s]].amSanity;
 
-                        currentDictionary[currentObj.isChoice[s]].amSanity = 0;
+                        currentDictionary[currentObj.choices[s]].amSanity = 0;
 
 
-                        string sentence = currentObj.isChoice[s];
+                        string sentence = currentObj.choices[s];
 
                         // Keeps the first screen of text above later choices until a room change
                         // clears it.
@@ -241,7 +241,7 @@ public class execE : MonoBehaviour
                         {
                             Debug.Log("---------------Inner Circle---------------");
 
-                            string saveLink = currentDictionary[ourText].isLink;
+                            string saveLink = currentDictionary[ourText].link;
 
                             Debug.Log("saveLink:" + saveLink);
                             string storePath = System.IO.Path.Combine("Assets/createEntryCode/", currentDictionary[ourText].currRoom);

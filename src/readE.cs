@@ -13,25 +13,25 @@ public class Room
     public string pictureName;
     public string currRoom;
     public string[] desc;
-    public string[] isChoice;
+    public string[] choices;
 
     public int descCounter;
     public int choiceCounter;
     public int amSanity;
 
-    public string isLink;
+    public string link;
 
-    public Room(int amSanity, string pictureName, string[] isChoice, string[] desc, int dC, int cC, string cR, string link = "")
+    public Room(int amSanity, string pictureName, string[] choices, string[] desc, int dC, int cC, string cR, string link = "")
     {
 
         this.amSanity = amSanity;
         this.pictureName = pictureName;
-        this.isChoice = isChoice;
+        this.choices = choices;
         this.desc = desc;
         this.descCounter = dC;
         this.choiceCounter = cC;
         this.currRoom = cR;
-        this.isLink = link;
+        this.link = link;
     }
 };
 
@@ -98,7 +98,7 @@ public class readE : MonoBehaviour
     /// ones are made at every BREAK so scenes do not overwrite each other. Lines past 50 overflow.
     /// </summary>
     public static string[] desc = new string[50];
-    public static string[] isChoice = new string[50];
+    public static string[] choices = new string[50];
 
     /// <summary>
     /// Static state persists across calls, so a file must end with BREAK or its last scene leaks
@@ -121,12 +121,12 @@ public class readE : MonoBehaviour
             // The scene is stored under the last "->" key; a repeated key makes Add throw.
             if (totString == "BREAK") //This breaks up rooms, adding them to your dictionary
             {
-                myDictionary.Add(currentKeyWord, new Room(ourStorage.amSanity, ourStorage.pictureName, isChoice, desc, ourStorage.descCounter,
-                                       ourStorage.choiceCounter, ourStorage.currRoom, ourStorage.isLink));
+                myDictionary.Add(currentKeyWord, new Room(ourStorage.amSanity, ourStorage.pictureName, choices, desc, ourStorage.descCounter,
+                                       ourStorage.choiceCounter, ourStorage.currRoom, ourStorage.link));
                 storeStuff clearer = new storeStuff();
                 ourStorage = clearer;
                 desc = new string[50];
-                isChoice = new string[50];
+                choices = new string[50];
             }
             else if (tagInfo[0] == "--")
             {
@@ -150,13 +150,13 @@ public class readE : MonoBehaviour
                     tempKeyWord += tagInfo[i]; //account for notion of spaces
                     if (i + 1 < tagInfo.Length) tempKeyWord += " ";
                 }
-                isChoice[ourStorage.choiceCounter] = tempKeyWord;
+                choices[ourStorage.choiceCounter] = tempKeyWord;
                 ourStorage.choiceCounter += 1;
             }
             else if (tagInfo[0] == "*") //adds sanity to this room
             {
                 ourStorage.amSanity = Convert.ToInt32(tagInfo[1]);
-                if (tagInfo.Length > 2) ourStorage.isLink = tagInfo[2];
+                if (tagInfo.Length > 2) ourStorage.link = tagInfo[2];
             }
             else if (tagInfo[0] == "=>")
             {
@@ -296,5 +296,5 @@ public struct storeStuff
     public int descCounter;
     public int choiceCounter;
     public int amSanity;
-    public string isLink;
+    public string link;
 };
