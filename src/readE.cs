@@ -123,8 +123,7 @@ public class readE : MonoBehaviour
             {
                 myDictionary.Add(currentKeyWord, new Room(ourStorage.amSanity, ourStorage.pictureName, choices, desc, ourStorage.descCounter,
                                        ourStorage.choiceCounter, ourStorage.currRoom, ourStorage.link));
-                storeStuff clearer = new storeStuff();
-                ourStorage = clearer;
+                ourStorage = new storeStuff();
                 desc = new string[50];
                 choices = new string[50];
             }
